@@ -1,7 +1,10 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
+using Rhino.Geometry;
+using Xunit;
 
 namespace KingfisherSort.Tests
 {
@@ -11,6 +14,19 @@ namespace KingfisherSort.Tests
     /// </summary>
     static class Host
     {
+        /// <summary>Three places that come out in three different orders by X, Y and Z.</summary>
+        public static readonly Point3d[] Places = { new Point3d(3, 1, 2), new Point3d(1, 2, 3), new Point3d(2, 3, 1) };
+
+        /// <summary>A CPlane whose X, Y and Z axes are world Y, Z and X: each coordinate in it is the next world one.</summary>
+        public static readonly Plane Rotated = new Plane(Point3d.Origin, Vector3d.YAxis, Vector3d.ZAxis);
+
+        static readonly Func<Point3d, double>[] Coordinate = { p => p.X, p => p.Y, p => p.Z };
+
+        /// <summary>The indices of Places, ascending by the world coordinate axis (0, 1, 2 for X, Y, Z).</summary>
+        public static List<int> Order(int axis) => Enumerable.Range(0, Places.Length).OrderBy(i => Coordinate[axis](Places[i])).ToList();
+
+        public static List<List<object>> Solve(Type component, params object[] inputs) => Solve((GH_Component)Activator.CreateInstance(component), inputs);
+
         public static List<List<object>> Solve(GH_Component component, params object[] inputs)
         {
             for (int i = 0; i < inputs.Length; i++)
@@ -20,6 +36,12 @@ namespace KingfisherSort.Tests
             }
             component.ComputeData();
             return component.Params.Output.Select(output => output.VolatileData).ToList();
+        }
+
+        public static void AssertPoints(IEnumerable<Point3d> expected, List<object> actual)
+        {
+            Assert.Equal(expected.Count(), actual.Count);
+            Assert.All(expected.Zip(actual, (e, a) => e.EpsilonEquals((Point3d)a, 1e-9)), Assert.True);
         }
     }
 }
