@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Rhino.Geometry;
 using SortCurves;
 using Xunit;
@@ -38,13 +37,7 @@ namespace KingfisherSort.Tests
                 new PolylineCurve(new[] { corner - new Vector3d(0, 0, 2), corner, corner + new Vector3d(4, 0, 0) }),
             };
 
-            foreach (var (plane, order) in new[] { ((object)null, Host.Order(axis)), (Host.Rotated, Host.Order((axis + 1) % 3)) })
-            {
-                List<List<object>> outputs = Host.Solve(component, curves, plane);
-                Assert.Equal(order.Select(i => (object)curves[i]), outputs[0]);
-                Host.AssertPoints(order.Select(i => m[i]), outputs[1]);
-            }
-            Assert.Empty(Host.Solve(component, new List<Curve>())[0]);
+            Host.AssertSortedByPlace(component, curves, axis);
         }
     }
 }

@@ -38,6 +38,22 @@ namespace KingfisherSort.Tests
             return component.Params.Output.Select(output => output.VolatileData).ToList();
         }
 
+        /// <summary>
+        /// Geometry standing at Places comes out ordered by the chosen coordinate of its place, in
+        /// the viewport's world XY and in Rotated, with the places output alongside; no geometry
+        /// gives no output.
+        /// </summary>
+        public static void AssertSortedByPlace<T>(Type component, List<T> geometry, int axis)
+        {
+            foreach (var (plane, order) in new[] { ((object)null, Order(axis)), (Rotated, Order((axis + 1) % 3)) })
+            {
+                List<List<object>> outputs = Solve(component, geometry, plane);
+                Assert.Equal(order.Select(i => (object)geometry[i]), outputs[0]);
+                AssertPoints(order.Select(i => Places[i]), outputs[1]);
+            }
+            Assert.Empty(Solve(component, new List<T>())[0]);
+        }
+
         public static void AssertPoints(IEnumerable<Point3d> expected, List<object> actual)
         {
             Assert.Equal(expected.Count(), actual.Count);

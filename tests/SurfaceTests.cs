@@ -36,13 +36,7 @@ namespace KingfisherSort.Tests
             Point3d[] c = Host.Places;
             var surfaces = new List<Brep> { Box(c[0], new Vector3d(1, 1, 1)), Rectangle(c[1], 2, 4), Box(c[2], new Vector3d(0.5, 1, 2)) };
 
-            foreach (var (plane, order) in new[] { ((object)null, Host.Order(axis)), (Host.Rotated, Host.Order((axis + 1) % 3)) })
-            {
-                List<List<object>> outputs = Host.Solve(component, surfaces, plane);
-                Assert.Equal(order.Select(i => (object)surfaces[i]), outputs[0]);
-                Host.AssertPoints(order.Select(i => c[i]), outputs[1]);
-            }
-            Assert.Empty(Host.Solve(component, new List<Brep>())[0]);
+            Host.AssertSortedByPlace(component, surfaces, axis);
         }
     }
 }
