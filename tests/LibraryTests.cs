@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using Grasshopper.Kernel;
 using Xunit;
@@ -16,12 +17,11 @@ namespace KingfisherSort.Tests
                 .ToList();
 
             Assert.Equal(11, components.Count);
-            Assert.Equal(24, new KingfisherSortInfo().Icon.Width);
+            Assert.Equal(new Size(24, 24), new KingfisherSortInfo().Icon.Size);
             Assert.All(components, component =>
             {
                 Assert.Equal("Kingfisher", component.Category);
-                Assert.Equal(24, component.Icon_24x24.Width);
-                Assert.Equal(24, component.Icon_24x24.Height);
+                Assert.Equal(new Size(24, 24), component.Icon_24x24.Size);
             });
             Assert.Equal(11, components.Select(component => component.ComponentGuid).Distinct().Count());
         }
