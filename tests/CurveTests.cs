@@ -37,7 +37,8 @@ namespace KingfisherSort.Tests
                 new PolylineCurve(new[] { corner - new Vector3d(0, 0, 2), corner, corner + new Vector3d(4, 0, 0) }),
             };
 
-            Host.AssertSortedByPlace(component, curves, axis);
+            Func<Point3d, Curve> across = p => new LineCurve(p - new Vector3d(1, 0, 0), p + new Vector3d(1, 0, 0));
+            Host.AssertSortedByPlace(component, curves, axis, across);
         }
     }
 }

@@ -22,6 +22,10 @@ namespace KingfisherSort.Tests
 
         static readonly Func<Point3d, double>[] Coordinate = { p => p.X, p => p.Y, p => p.Z };
 
+        /// <summary>Two places level on the axis, the first farther from the origin.</summary>
+        public static Point3d[] Level(int axis) =>
+            new[] { new Point3d(5, 5, 5) - 4 * new[] { Vector3d.XAxis, Vector3d.YAxis, Vector3d.ZAxis }[axis], new Point3d(1, 1, 1) };
+
         /// <summary>The indices of Places, ascending by the world coordinate axis (0, 1, 2 for X, Y, Z).</summary>
         public static List<int> Order(int axis) => Enumerable.Range(0, Places.Length).OrderBy(i => Coordinate[axis](Places[i])).ToList();
 
@@ -40,10 +44,10 @@ namespace KingfisherSort.Tests
 
         /// <summary>
         /// Geometry standing at Places comes out ordered by the chosen coordinate of its place, in
-        /// the viewport's world XY and in Rotated, with the places output alongside; no geometry
-        /// gives no output.
+        /// the viewport's world XY and in Rotated, with the places output alongside; of two level
+        /// places, the nearer comes first; no geometry gives no output.
         /// </summary>
-        public static void AssertSortedByPlace<T>(Type component, List<T> geometry, int axis)
+        public static void AssertSortedByPlace<T>(Type component, List<T> geometry, int axis, Func<Point3d, T> at)
         {
             foreach (var (plane, order) in new[] { ((object)null, Order(axis)), (Rotated, Order((axis + 1) % 3)) })
             {
@@ -51,6 +55,8 @@ namespace KingfisherSort.Tests
                 Assert.Equal(order.Select(i => (object)geometry[i]), outputs[0]);
                 AssertPoints(order.Select(i => Places[i]), outputs[1]);
             }
+            List<T> level = Level(axis).Select(at).ToList();
+            Assert.Equal(new object[] { level[1], level[0] }, Solve(component, level)[0]);
             Assert.Empty(Solve(component, new List<T>())[0]);
         }
 

@@ -36,7 +36,7 @@ namespace KingfisherSort.Tests
             Point3d[] c = Host.Places;
             var surfaces = new List<Brep> { Box(c[0], new Vector3d(1, 1, 1)), Rectangle(c[1], 2, 4), Box(c[2], new Vector3d(0.5, 1, 2)) };
 
-            Host.AssertSortedByPlace(component, surfaces, axis);
+            Host.AssertSortedByPlace(component, surfaces, axis, p => Box(p, new Vector3d(1, 1, 1)));
         }
     }
 }

@@ -91,12 +91,14 @@ namespace SortCurves
             else
             {
 
-                // On equal Y the point nearer the default plane's origin goes first; otherwise the
-                // pair is treated as equal.
+                // On equal Y the point nearer the default plane's origin goes first; at equal
+                // distances the pair is treated as equal.
                 if (ClosestToOrigin(a, b, defaultPlane))
                 {
                     return -1;
                 }
+                else if (ClosestToOrigin(b, a, defaultPlane))
+                    return 1;
                 else
                     return 0;
             }

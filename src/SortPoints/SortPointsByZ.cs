@@ -97,12 +97,14 @@ namespace SortPoints
             else
             {
 
-                // On equal Z the point nearer the default plane's origin goes first; otherwise 0
-                // is returned even when b is the nearer one.
+                // On equal Z the point nearer the default plane's origin goes first; at equal
+                // distances 0 is returned.
                 if (ClosestToOrigin(a, b, defaultPlane))
                 {
                     return -1;
                 }
+                else if (ClosestToOrigin(b, a, defaultPlane))
+                    return 1;
                 else
                     return 0;
             }
@@ -131,6 +133,8 @@ namespace SortPoints
                 {
                     return -1;
                 }
+                else if (ClosestToOrigin(b, a, defaultPlane))
+                    return 1;
                 else
                     return 0;
             }

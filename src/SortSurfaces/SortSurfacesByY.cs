@@ -189,6 +189,7 @@ namespace SortSurfaces
                     {
                         return -1;
                     }
+                    else if (ClosestToOrigin(b.centroid, a.centroid, defaultPlane)) return 1;
                     else return 0;
                 }
             }
