@@ -1,6 +1,6 @@
 // Stand-in for the part of RhinoCommon's document and views that the plug-in reads, which no
 // registry serves: one document with one active view, whose construction plane is the world XY
-// plane, as in a new Rhino document. It is not Rhino.
+// plane, as in a new Rhino document, until it is set. It is not Rhino.
 using Rhino.Geometry;
 
 namespace Rhino
@@ -26,6 +26,10 @@ namespace Rhino.Display
 
     public class RhinoViewport
     {
-        public Plane ConstructionPlane() => Plane.WorldXY;
+        private Plane constructionPlane = Plane.WorldXY;
+
+        public Plane ConstructionPlane() => constructionPlane;
+
+        public void SetConstructionPlane(Plane plane) => constructionPlane = plane;
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
+using Rhino;
 using Rhino.Geometry;
 using Xunit;
 
@@ -42,16 +43,25 @@ namespace KingfisherSort.Tests
             return component.Params.Output.Select(output => output.VolatileData).ToList();
         }
 
+        /// <summary>Solves with the active viewport's CPlane set to the given plane, then sets it back to world XY.</summary>
+        public static List<List<object>> SolveIn(Plane viewport, Type component, params object[] inputs)
+        {
+            RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport.SetConstructionPlane(viewport);
+            try { return Solve(component, inputs); }
+            finally { RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport.SetConstructionPlane(Plane.WorldXY); }
+        }
+
         /// <summary>
         /// Geometry standing at Places comes out ordered by the chosen coordinate of its place, in
-        /// the viewport's world XY and in Rotated, with the places output alongside; of two level
-        /// places, the nearer comes first; no geometry gives no output.
+        /// the viewport's world XY, in Rotated, and in a viewport whose CPlane is Rotated, with the
+        /// places output alongside; of two level places, the nearer comes first; no geometry gives
+        /// no output.
         /// </summary>
         public static void AssertSortedByPlace<T>(Type component, List<T> geometry, int axis, Func<Point3d, T> at)
         {
-            foreach (var (plane, order) in new[] { ((object)null, Order(axis)), (Rotated, Order((axis + 1) % 3)) })
+            foreach (var (viewport, plane, order) in new[] { (Plane.WorldXY, (object)null, Order(axis)), (Plane.WorldXY, Rotated, Order((axis + 1) % 3)), (Rotated, null, Order((axis + 1) % 3)) })
             {
-                List<List<object>> outputs = Solve(component, geometry, plane);
+                List<List<object>> outputs = SolveIn(viewport, component, geometry, plane);
                 Assert.Equal(order.Select(i => (object)geometry[i]), outputs[0]);
                 AssertPoints(order.Select(i => Places[i]), outputs[1]);
             }

@@ -22,6 +22,7 @@ namespace KingfisherSort.Tests
             Assert.Equal(ascendingBy(axis), Host.Solve(component, points)[0]);
             Assert.Equal(Enumerable.Reverse(ascendingBy(axis)), Host.Solve(component, points, true)[0]);
             Assert.Equal(ascendingBy((axis + 1) % 3), Host.Solve(component, points, false, Host.Rotated)[0]);
+            Assert.Equal(ascendingBy((axis + 1) % 3), Host.SolveIn(Host.Rotated, component, points)[0]);
             // Of two level points the nearer comes first, ascending or descending.
             List<Point3d> level = Host.Level(axis).ToList();
             Assert.Equal(new object[] { level[1], level[0] }, Host.Solve(component, level)[0]);

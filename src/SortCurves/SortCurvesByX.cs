@@ -27,9 +27,9 @@ namespace SortCurves
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddCurveParameter("Curves", "C", "Add curves to sort", GH_ParamAccess.list);
-            // defaultPlane has not been set yet at registration, so this default is a
-            // zero-initialised plane.
-            pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\nDefault is your active viewport's CPlane", GH_ParamAccess.item, defaultPlane);
+            // The default is an unset plane, which SolveInstance replaces with the active
+            // viewport's CPlane.
+            pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\nDefault is your active viewport's CPlane", GH_ParamAccess.item, Plane.Unset);
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -74,7 +74,7 @@ namespace SortCurves
 
             Point3d pointInCplaneA = a, pointInCplaneB = b;
 
-            if (!Cplane.Equals(defaultPlane))
+            if (!Cplane.Equals(Plane.WorldXY))
             {
                 Cplane.RemapToPlaneSpace(a, out pointInCplaneA);
                 Cplane.RemapToPlaneSpace(b, out pointInCplaneB);

@@ -22,9 +22,9 @@ namespace SortPoints
         {
             pManager.AddPointParameter("Points", "P", "Add points to sort", GH_ParamAccess.list);
             pManager.AddBooleanParameter("Switch", "S", "Set false for ascending sort, true for descending.\nDefault is false", GH_ParamAccess.item, false);
-            // defaultPlane is still unset when the input is registered, so the registered default
-            // is whatever the static field holds at that moment.
-            pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\nDefault is your active viewport's CPlane", GH_ParamAccess.item, defaultPlane);
+            // The default is an unset plane, which SolveInstance replaces with the active
+            // viewport's CPlane.
+            pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\nDefault is your active viewport's CPlane", GH_ParamAccess.item, Plane.Unset);
             
         }
 
@@ -61,8 +61,7 @@ namespace SortPoints
             defaultPlane = viewPort.ConstructionPlane();
 
             if (!DA.GetData(2, ref Cplane)) return;
-            // An invalid plane falls back to the viewport CPlane, so no remapping happens and raw
-            // X is compared.
+            // An invalid plane falls back to the viewport CPlane.
             if (!Cplane.IsValid) Cplane = defaultPlane;
             if (!direction) points.Sort(SortPointsAscending);
             else points.Sort(SortPointsDescending);
@@ -77,8 +76,8 @@ namespace SortPoints
         {
             Point3d pA = a;
             Point3d pB = b;
-            // If custom CPlane:
-            if (!Cplane.Equals(defaultPlane))
+            // If the CPlane is not world XY:
+            if (!Cplane.Equals(Plane.WorldXY))
             {
                 // Remap 3D points to the custom CPlane.
                 // The custom CPlane will have a custom Origin and Normal
@@ -107,8 +106,8 @@ namespace SortPoints
         {
             Point3d pA = a;
             Point3d pB = b;
-            // If custom CPlane:
-            if (!Cplane.Equals(defaultPlane))
+            // If the CPlane is not world XY:
+            if (!Cplane.Equals(Plane.WorldXY))
             {
                 // Remap 3D points to the custom CPlane.
                 // The custom CPlane will have a custom Origin and Normal

@@ -31,10 +31,9 @@ namespace SortPoints
         {
             pManager.AddPointParameter("Points", "P", "Add points to sort", GH_ParamAccess.list);
             pManager.AddBooleanParameter("Switch", "S", "Set false for ascending sort, true for descending.\nDefault is false", GH_ParamAccess.item, false);
-            // defaultPlane is still the zero-initialised static when inputs are registered, so the
-            // stored default is not the viewport plane; invalid planes are replaced in
-            // SolveInstance.
-            pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\nDefault is your active viewport's CPlane", GH_ParamAccess.item, defaultPlane);
+            // The default is an unset plane, which SolveInstance replaces with the active
+            // viewport's CPlane.
+            pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\nDefault is your active viewport's CPlane", GH_ParamAccess.item, Plane.Unset);
 
         }
 
@@ -76,15 +75,15 @@ namespace SortPoints
             DA.SetDataList(0, pts);
         }
         /// <summary>
-        /// Comparer for List.Sort: -1 puts a first, 1 puts b first. Points are compared in world
-        /// coordinates when Cplane equals defaultPlane and in Cplane space otherwise.
+        /// Comparer for List.Sort: -1 puts a first, 1 puts b first. Points are compared in Cplane
+        /// space, which is world space when Cplane is world XY.
         /// </summary>
         int SortPointsAscending(Point3d a, Point3d b)
         {
 
             Point3d pointInCplaneA = a, pointInCplaneB = b;
 
-            if (!Cplane.Equals(defaultPlane))
+            if (!Cplane.Equals(Plane.WorldXY))
             {
                 Cplane.RemapToPlaneSpace(a, out pointInCplaneA);
                 Cplane.RemapToPlaneSpace(b, out pointInCplaneB);
@@ -114,7 +113,7 @@ namespace SortPoints
 
             Point3d pointInCplaneA = a, pointInCplaneB = b;
 
-            if (!Cplane.Equals(defaultPlane))
+            if (!Cplane.Equals(Plane.WorldXY))
             {
                 Cplane.RemapToPlaneSpace(a, out pointInCplaneA);
                 Cplane.RemapToPlaneSpace(b, out pointInCplaneB);

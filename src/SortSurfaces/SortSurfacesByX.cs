@@ -39,11 +39,11 @@ namespace SortSurfaces
             pManager.AddGeometryParameter("Surfaces", "G", "Add surfaces to sort",
                 GH_ParamAccess.list);
 
-            // defaultPlane is read here at registration, before SolveInstance has ever assigned it
-            // from the viewport.
+            // The default is an unset plane, which SolveInstance replaces with the active
+            // viewport's CPlane.
             pManager.AddPlaneParameter("Custom CPlane", "CPln",
                 "Custom CPlane to sort by.\nDefault is your active viewport's CPlane",
-                GH_ParamAccess.item, defaultPlane);
+                GH_ParamAccess.item, Plane.Unset);
         }
 
         /// <summary>
@@ -180,9 +180,9 @@ namespace SortSurfaces
                 Point3d pA = a.centroid;
                 Point3d pB = b.centroid;
 
-                // Plane-space remapping is skipped when the chosen plane equals the viewport
-                // CPlane, so in that case X is the world X of the centroid, not X in the CPlane.
-                if (!Cplane.Equals(defaultPlane))
+                // Plane-space remapping is skipped when the chosen plane is world XY, where X in
+                // the plane is the world X of the centroid.
+                if (!Cplane.Equals(Plane.WorldXY))
                 {
                     Cplane.RemapToPlaneSpace(a.centroid, out pA);
                     Cplane.RemapToPlaneSpace(b.centroid, out pB);

@@ -33,11 +33,10 @@ namespace SortSurfaces
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             pManager.AddGeometryParameter("Surfaces", "G", "Add surfaces to sort", GH_ParamAccess.list);
-            // defaultPlane is read here when the inputs are registered, before any solve has
-            // assigned it, so the input's default is whatever the static field holds at that
-            // moment.
+            // The default is an unset plane, which SolveInstance replaces with the active
+            // viewport's CPlane.
             pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\n" +
-                "Default is your active viewport's CPlane", GH_ParamAccess.item, defaultPlane);
+                "Default is your active viewport's CPlane", GH_ParamAccess.item, Plane.Unset);
         }
 
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
@@ -172,9 +171,9 @@ namespace SortSurfaces
                 Point3d a_cent_cPlane = a.centroid;
                 Point3d b_cent_cPlane = b.centroid;
 
-                // The remap into plane space happens only when Cplane differs from defaultPlane.
+                // The remap into plane space happens only when Cplane differs from world XY.
                 // Otherwise the world-space Y of each centroid is compared directly.
-                if (!Cplane.Equals(defaultPlane))
+                if (!Cplane.Equals(Plane.WorldXY))
                 {
                     Cplane.RemapToPlaneSpace(a.centroid, out a_cent_cPlane);
                     Cplane.RemapToPlaneSpace(b.centroid, out b_cent_cPlane);

@@ -22,9 +22,9 @@ namespace SortSurfaces
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddGeometryParameter("Surfaces", "G", "Add surfaces to sort", GH_ParamAccess.list);
-            // defaultPlane is read here while the input is registered, before any SolveInstance
-            // has set it, so the stored default is whatever the static field holds at that moment.
-            pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\nDefault is your active viewport's CPlane", GH_ParamAccess.item, defaultPlane);
+            // The default is an unset plane, which SolveInstance replaces with the active
+            // viewport's CPlane.
+            pManager.AddPlaneParameter("Custom CPlane", "CPln", "Custom CPlane to sort by.\nDefault is your active viewport's CPlane", GH_ParamAccess.item, Plane.Unset);
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -54,13 +54,11 @@ namespace SortSurfaces
 
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             RhinoViewport viewPort = doc.Views.ActiveView.ActiveViewport;
-            // Refreshed on every solve so that a plane equal to the active viewport's CPlane sorts
-            // by raw world Z without remapping.
+            // Refreshed on every solve so that the fallback follows the active viewport's CPlane.
             defaultPlane = viewPort.ConstructionPlane();
 
             if (!DA.GetData(1, ref Cplane)) return;
-            // An invalid plane input falls back to the viewport CPlane, which then equals
-            // defaultPlane and turns remapping off.
+            // An invalid plane input falls back to the viewport CPlane.
             if (!Cplane.IsValid) Cplane = defaultPlane;
             
             // Runs the built-in Area component through NodeInCode; if it cannot be found, nothing
@@ -174,8 +172,8 @@ namespace SortSurfaces
             {
                 Point3d pA = a.centroid;
                 Point3d pB = b.centroid;
-                // If custom CPlane:
-                if (!SortSurfacesByZ.Cplane.Equals(SortSurfacesByZ.defaultPlane))
+                // If the CPlane is not world XY:
+                if (!SortSurfacesByZ.Cplane.Equals(Plane.WorldXY))
                 {
                     // Remap 3D points to the custom CPlane.
                     // The custom CPlane will have a custom Origin and Normal
