@@ -17,7 +17,8 @@ namespace KingfisherSort.Tests
             Curve three = new LineCurve(new Point3d(1, 1, 1), new Point3d(1, 1, 4));
 
             Assert.Equal(new object[] { three, four, five }, Host.Solve(new SortCurvesByLength(), new List<Curve> { five, four, three })[0]);
-            Assert.Empty(Host.Solve(new SortCurvesByLength(), new List<Curve> { five, new ArcCurve(new Circle(1)) })[0]);
+            Curve circle = new ArcCurve(new Circle(1));
+            Assert.Equal(new object[] { five, circle }, Host.Solve(new SortCurvesByLength(), new List<Curve> { circle, five })[0]);
         }
 
         [Theory]
@@ -39,6 +40,9 @@ namespace KingfisherSort.Tests
 
             Func<Point3d, Curve> across = p => new LineCurve(p - new Vector3d(1, 0, 0), p + new Vector3d(1, 0, 0));
             Host.AssertSortedByPlace(component, curves, axis, across);
+            // A curve and its copy, with one midpoint, both come out.
+            Curve copy = across(m[0]);
+            Assert.Equal(new object[] { curves[0], copy }, Host.Solve(component, new List<Curve> { curves[0], copy })[0]);
         }
     }
 }

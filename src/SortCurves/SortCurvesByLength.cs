@@ -38,8 +38,8 @@ namespace SortCurves
             if (crvs.Count == 0) return;
             foreach (Curve C in crvs)
             {
-                // One invalid curve or one circle stops the whole solve with no output.
-                if (!C.IsValid || C.IsCircle()) return;
+                // One invalid curve stops the whole solve with no output.
+                if (!C.IsValid) return;
             }
             crvs.Sort(SortCurves);
             DA.SetDataList(0, crvs);

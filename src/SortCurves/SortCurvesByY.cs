@@ -64,7 +64,7 @@ namespace SortCurves
             List<Point3d> pts;
             // Curves whose division fails or whose first point is invalid get no key and are left
             // out of both outputs.
-            Dictionary<Point3d, Curve> map = GetCurveMidpointMap(crvs, out pts);
+            Dictionary<Point3d, Queue<Curve>> map = GetCurveMidpointMap(crvs, out pts);
             pts.Sort(SortPoints);
 
             // Relies on pts holding exactly the dictionary's keys; a midpoint not in the map would
@@ -107,36 +107,37 @@ namespace SortCurves
         {
             return CPlane.Origin.DistanceToSquared(a) < CPlane.Origin.DistanceToSquared(b);
         }
-        Dictionary<Point3d, Curve> GetCurveMidpointMap(List<Curve> curves, out List<Point3d> points)
+        Dictionary<Point3d, Queue<Curve>> GetCurveMidpointMap(List<Curve> curves, out List<Point3d> points)
         {
             Point3d[] p3;
-            Dictionary<Point3d, Curve> map = new Dictionary<Point3d, Curve>();
+            Dictionary<Point3d, Queue<Curve>> map = new Dictionary<Point3d, Queue<Curve>>();
             points = new List<Point3d>();
             foreach (Curve C in curves)
             {
-                // Divides into two segments and keeps p3[0] as the midpoint key. Two curves with
-                // identical keys make Add throw.
+                // Divides into two segments and keeps p3[0] as the midpoint key. Curves with
+                // identical keys queue up under it in input order.
                 if (C.DivideByCount(2, false, out p3) == null)
                 {
 
                 }
                 else if (p3[0].IsValid)
                 {
-                    map.Add(p3[0], C);
+                    if (!map.ContainsKey(p3[0])) map.Add(p3[0], new Queue<Curve>());
+                    map[p3[0]].Enqueue(C);
                     points.Add(p3[0]);
                 }
             }
             return map;
         }
 
-        List<Curve> RearrangeCurvesByPointMap(List<Curve> curves, List<Point3d> points, Dictionary<Point3d, Curve> map)
+        List<Curve> RearrangeCurvesByPointMap(List<Curve> curves, List<Point3d> points, Dictionary<Point3d, Queue<Curve>> map)
         {
             List<Curve> rearranged = new List<Curve>();
             for (int i = 0; i < points.Count; i++)
             {
                 // Each sorted midpoint is turned back into its curve, so output order follows the
                 // point sort.
-                Curve C = map[points[i]];
+                Curve C = map[points[i]].Dequeue();
                 rearranged.Add(C);
             }
 
