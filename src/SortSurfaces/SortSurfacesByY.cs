@@ -72,31 +72,31 @@ namespace SortSurfaces
             dynamic function = func.Delegate;
             // The built-in Area component is called through a dynamic delegate. Its result is
             // indexed as element 0 for the areas and element 1 for the centroids.
-            dynamic areas = function(geos);
+            dynamic result = function(geos);
 
-            // Element 0 of the Area result is stored as "area" and in cent_y_comp, but the
+            // Element 0 of the Area result is stored as "area" and in area_final, but the
             // comparer never reads it. Only the centroids in element 1 drive the sort.
-            var data = areas[0];
-            var centroids = areas[1];
+            var data = result[0];
+            var centroids = result[1];
 
             //split areas and centroids out
-            List<double> cent_y_comp = new List<double> { };
+            List<double> area_final = new List<double> { };
             List<Point3d> cent_final = new List<Point3d> { };
 
             // This loop runs to data.Count, and CreateJointData indexes geos by areas.Count. Both
             // assume Area returns exactly one entry per input Brep, in input order.
             for (int i = 0; i < data.Count; i++)
             {
-                cent_y_comp.Add(data[i]);
+                area_final.Add(data[i]);
                 cent_final.Add(centroids[i]);
             }
 
             //list of data to run sort method on
-            List<JointData> jd = JointData.CreateJointData(geos, cent_y_comp, cent_final);
+            List<JointData> jd = JointData.CreateJointData(geos, area_final, cent_final);
             //do sorting by y
             jd.Sort(JointData.SortJointDataByY);
             //split data for output
-            JointData.SplitJointData(jd, out geos, out cent_y_comp, out cent_final);
+            JointData.SplitJointData(jd, out geos, out area_final, out cent_final);
             // geos now refers to the sorted list produced by SplitJointData, not the input list.
             DA.SetDataList(0, geos);
             DA.SetDataList(1, cent_final);
