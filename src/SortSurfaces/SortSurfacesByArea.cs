@@ -54,10 +54,10 @@ namespace SortSurfaces
             // The Area component is called through a dynamic delegate; its result is indexed as
             // area values first and centroids second, and the list sizes are only known at run
             // time.
-            dynamic areaReslt = del_Area(geos);
+            dynamic areaResult = del_Area(geos);
 
-            dynamic areas = areaReslt[0];
-            dynamic centroids = areaReslt[1];
+            dynamic areas = areaResult[0];
+            dynamic centroids = areaResult[1];
        
             List<double> ars = new List<double>();
             List<Point3d> cents = new List<Point3d>();

@@ -217,12 +217,12 @@ namespace SortSurfaces
         {
             get
             {
-                System.Drawing.Bitmap i;
+                System.Drawing.Bitmap icon;
                 List<string> list_resources = new List<string>(Assembly.GetExecutingAssembly().GetManifestResourceNames());
                 // Uses the first embedded resource whose name contains "srf_x".
                 Stream resource = Assembly.GetExecutingAssembly().GetManifestResourceStream(list_resources.Find(x => x.Contains("srf_x")));
-                i = new System.Drawing.Bitmap(resource);
-                return i;
+                icon = new System.Drawing.Bitmap(resource);
+                return icon;
             }
         }
 
