@@ -48,7 +48,7 @@ namespace SortPoints
 
             // Reset before reading so a missing Switch value cannot reuse the previous solve's
             // flag.
-            direction = new bool();
+            direction = false;
             if (!DA.GetData(1, ref direction)) return;
             if (pts.Count == 0) return;
             foreach (Point3d pt in pts)
