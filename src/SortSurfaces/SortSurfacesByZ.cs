@@ -66,12 +66,11 @@ namespace SortSurfaces
             var area = Rhino.NodeInCode.Components.FindComponent("Area");
 
             if (area == null) return;
-            var code = area.Delegate;
 
             // The delegate's signature is only known at runtime, so the call and the indexing of
             // its result are bound dynamically. Output 0 is read as the areas and output 1 as the
             // centroids.
-            dynamic component = code;
+            dynamic component = area.Delegate;
             var areaResult = component(surfaces);
             dynamic areaOutput = areaResult[0];
             dynamic centroidOutput = areaResult[1];
